@@ -246,7 +246,7 @@ namespace Hook
         private void Updatemenu(KeyboardState keyb, GamePadState gamepad)
         {
             if (keyboardState.IsKeyDown(Keys.T)&&prevKeyb.IsKeyUp(Keys.T))
-                System.Diagnostics.Process.Start("http://www.trocaire.org/philippines");
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("http://www.trocaire.org/philippines") { UseShellExecute = true });
             // difficulty only ever counts up and is read modulo 3 (0 easy, 1 medium, 2 hard), so
             // each press of Tab or RightTrigger cycles through the three settings. It starts at 1,
             // which is medium.

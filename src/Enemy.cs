@@ -154,7 +154,12 @@ namespace Hook
         {
             // Flip the sprite to face the way we are moving.
             SpriteEffects flip = (int)direction > 0 ? SpriteEffects.FlipHorizontally : SpriteEffects.None;
-           
+
+            // Update picks the animation, so there is none before the first Update.
+            if (!IsAlive || currentAni == null)
+                return;
+            currentAni.Position = position;
+            currentAni.Draw(spriteBatch, gameTime);
         }
 
         /// <summary>

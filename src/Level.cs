@@ -830,6 +830,8 @@ namespace Hook
 
             }
             int rocketDirection = GenerateEvent.Next(10) % 2 + 1;
+            // Lasts two timer passes, so at most two events are active at once.
+            Events.Add(new Event(2, num));
 
         }
 
@@ -945,6 +947,7 @@ namespace Hook
                         Events.RemoveAt(i);
                     }
                 }
+                NewEvent(gameTime);
                 Timer = TimeSpan.FromMilliseconds(11000);
             }
         }
@@ -1095,6 +1098,8 @@ namespace Hook
 
             foreach (Enemy enemy in enemies)
                 enemy.Draw(gameTime, spriteBatch);
+
+            nuke.Draw(spriteBatch, gameTime);
 
             spriteBatch.End();
         }

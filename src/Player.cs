@@ -478,6 +478,14 @@ namespace Hook
                 else isDoubleJump = keyboardState.IsKeyDown(Keys.W);
             }
 
+            // Fire a star with F or Y, at most one every TimeBetweenProjectiles.
+            if ((keyboardState.IsKeyDown(Keys.F) || gamePadState.IsButtonDown(Buttons.Y)) &&
+                gameTime.TotalGameTime - LastProjectileFired >= TimeBetweenProjectiles)
+            {
+                LastProjectileFired = gameTime.TotalGameTime;
+                AddProjectile();
+            }
+
         }
         #endregion
 

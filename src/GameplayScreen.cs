@@ -393,6 +393,7 @@ namespace Hook
                         LoadNextLevel();
                     }
                 }
+                wasContinuePressed = continuePressed;
                 if (keyboardState.IsKeyDown(Keys.H)||gamePadState.IsButtonDown(Buttons.X))
                 {
                     needhelp = true;

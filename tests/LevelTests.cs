@@ -299,6 +299,9 @@ namespace Hook.Tests
             for (int i = 0; i < 20; i++)
             {
                 string map = File.ReadAllText(string.Format("Content/Levels/cp1_{0:00}.txt", i));
+
+                // The gameplay screen draws a new level before its first Update.
+                game.Level(map, i).Draw(game.Frame(), game.Screens.SpriteBatch, 1);
                 Assert.True(Finish(game.Level(map, i), false) || Finish(game.Level(map, i), true), "level " + (i + 1));
             }
 

@@ -301,8 +301,9 @@ namespace Hook.Tests
                 string map = File.ReadAllText(string.Format("Content/Levels/cp1_{0:00}.txt", i));
 
                 // The gameplay screen draws a new level before its first Update.
-                game.Level(map, i).Draw(game.Frame(), game.Screens.SpriteBatch, 1);
-                Assert.True(Finish(game.Level(map, i), false) || Finish(game.Level(map, i), true), "level " + (i + 1));
+                Level level = game.Level(map, i);
+                level.Draw(game.Frame(), game.Screens.SpriteBatch, 1);
+                Assert.True(Finish(level, false) || Finish(game.Level(map, i), true), "level " + (i + 1));
             }
 
             // The first level by holding Right alone, inside its 10 s gold time.
@@ -326,8 +327,10 @@ namespace Hook.Tests
                 bool gap = level.GetCollision(x, y + 1) == TileCollision.Passable || level.GetCollision(x, y + 1) == TileCollision.Deadly;
                 if (jump && hold == 0 && (blocked || gap))
                     hold = 20;
-                game.Run(level, 1, hold-- > 2 ? new[] { Keys.Right, Keys.Space } : new[] { Keys.Right });
-                hold = Math.Max(hold, 0);
+                bool space = hold > 2;
+                if (hold > 0)
+                    hold--;
+                game.Run(level, 1, space ? new[] { Keys.Right, Keys.Space } : new[] { Keys.Right });
             }
             return level.ReachedExit;
         }

@@ -350,15 +350,15 @@ namespace Hook
                 // so holding it does not skip several levels at once.
                 if (!wasContinuePressed && continuePressed)
                 {
-                    // Death and finishing share one press of Down/S. A life is spent first, and
-                    // lives below 0 then ends the run. This means the life counter can reach -1
-                    // before the game-over path runs.
+                    // Death and the end tally share one press of Down/S. A death spends a life
+                    // first, and lives below 0 then ends the run. This means the life counter can
+                    // reach -1 before the game-over path runs.
                     if (!level.Player.IsAlive || isFinished)
                     {
-                        if (lives >= 0)
+                        if (lives >= 0 && !isFinished)
                             lives--;
 
-                        if (lives<0 || levelIndex == 20)
+                        if (lives<0 || isFinished)
                         {
                             GameisOver=true;
                             isFinished=true;

@@ -123,7 +123,7 @@ namespace Hook.Tests
         }
 
         [Fact]
-        public void FinishingTheLastLevelShowsTheEndTally()
+        public void FinishingTheLastLevelShowsTheEndTallyAndCtrlDownStartsAgain()
         {
             GameplayScreen gameplay = Start(19);
             Assert.Equal(19, GameFixture.Get<int>(gameplay, "levelIndex"));
@@ -135,6 +135,18 @@ namespace Hook.Tests
             Draw(gameplay, 300);
             Assert.Equal(1, GameFixture.Get<int>(gameplay, "addingLevels"));
             Assert.Equal("Medium", GameFixture.Get<string>(gameplay, "Dmode"));
+
+            // Down alone stays on the tally; the first Ctrl+Down starts again from level 1.
+            game.Hold(gameplay, 1);
+            game.Hold(gameplay, 1, Keys.Down);
+            Assert.True(GameFixture.Get<bool>(gameplay, "isFinished"));
+            Assert.Equal(9, gameplay.lives);
+            game.Hold(gameplay, 1);
+            game.Hold(gameplay, 1, Keys.LeftControl, Keys.Down);
+            Assert.False(GameFixture.Get<bool>(gameplay, "isFinished"));
+            Assert.Equal(0, GameFixture.Get<int>(gameplay, "levelIndex"));
+            Assert.Equal(9, gameplay.lives);
+            Assert.Equal(0, GameFixture.Get<int>(gameplay, "score"));
         }
 
         [Fact]

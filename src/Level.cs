@@ -716,27 +716,24 @@ namespace Hook
 
 
 
-                    // Each door is updated once per button per frame, and the last button decides
-                    // its collision. With no buttons, doors are never updated and stay Impassable.
+                    // The buttons are updated first; then each door is updated once per frame, and
+                    // stands open while any button of its index is pressed.
                     foreach (ButtonTile bi in buttonTiles)
-                    {
                         bi.Update(gameTime, player.BoundingRectangle);
 
+                    for (int i =0; i < Doors.Count; i ++)
+                    {
+                        if (buttonTiles.Exists(b => b.Index == Doors[i].Index && b.isPressed))
+                            Doors[i].Update(gameTime, true);
 
-                        for (int i =0; i < Doors.Count; i ++)
-                        {
-                            if (bi.Index == Doors[i].Index && bi.isPressed)
-                                Doors[i].Update(gameTime, true);
+                        else
+                            Doors[i].Update(gameTime, false);
 
-                            else
-                                Doors[i].Update(gameTime, false);
+                        if (Doors[i].isOpen)
+                            tiles[Doors[i].x, Doors[i].y].Collision = TileCollision.Passable;
 
-                            if (Doors[i].isOpen)
-                                tiles[Doors[i].x, Doors[i].y].Collision = TileCollision.Passable;
-
-                            else
-                                tiles[Doors[i].x, Doors[i].y].Collision = TileCollision.Impassable;
-                        }
+                        else
+                            tiles[Doors[i].x, Doors[i].y].Collision = TileCollision.Impassable;
                     }
 
                     foreach (CrushingDoor bi in deadlydoors)

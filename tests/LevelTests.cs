@@ -275,6 +275,13 @@ namespace Hook.Tests
             Assert.Equal(TileCollision.Passable, level.GetCollision(5, 1));
             game.Run(level, 60);
             Assert.Equal(TileCollision.Impassable, level.GetCollision(5, 1));
+
+            // With a second button further on, the first one still opens the door.
+            Level two = game.Level(
+                ".1.B.L..B.X\n" +
+                "SSSSSSSSSSS\n");
+            game.Run(two, 20, Keys.Right);
+            Assert.Equal(TileCollision.Passable, two.GetCollision(5, 0));
         }
 
         [Fact]

@@ -669,9 +669,8 @@ namespace Hook
             // Resetting each event to its default value.
  
                 player.isEgg = false;
+                player.NumberOfExtrajumps = 1; // If WingMan is not active, initialized to 1.
 
-            // Each event overwrites NumberOfExtrajumps, so the value left after the loop comes
-            // from the last event in the list. With no events it keeps its previous value.
             foreach (Event bi in Events)
             {
 
@@ -688,8 +687,6 @@ namespace Hook
                 // If event is WingMan;
                 if (bi.Index == 6) // if Activated, initialized to 2.
                     player.NumberOfExtrajumps = 2;// if the player performs jump while falling(cannot jump after falling), he can perform second jump 
-                else // If not, initialized to 1.
-                    player.NumberOfExtrajumps = 1;
 
                 // If event is Egg,
                 if (bi.Index == 7)
@@ -1022,10 +1019,13 @@ namespace Hook
         /// </summary>
         public void StartNewLife()
         {
-            // Resetting isStarted makes the next Update take a fresh StartMillSecs, so each life
-            // is timed from its own start.
+            // Resetting isStarted makes the next Update take a fresh StartMillSecs, and clearing
+            // EndMillSecs and CompletionTime restarts the clock, so each life is timed from its own
+            // start.
             this.Player.Reset(start);
             isStarted = false;
+            EndMillSecs = 0;
+            CompletionTime = 0;
 
         }
         #endregion

@@ -52,6 +52,35 @@ namespace Hook.Tests
             Assert.True(level.Player.Position.Y > second);
 
             Assert.Equal(level.Player.Position, GameFixture.Get<Camera2d>(level, "camera").Pos);
+
+            // WingMan gives the third jump, also with another event listed after it.
+            Level wingMan = game.Level(Flat);
+            wingMan.Events.Add(new Event(100, 6));
+            wingMan.Events.Add(new Event(100, 0));
+            game.Run(wingMan, 10);
+            game.Run(wingMan, 25, Keys.Space);
+            game.Run(wingMan, 3);
+            game.Run(wingMan, 15, Keys.W);
+            second = wingMan.Player.Position.Y;
+            game.Run(wingMan, 10);
+            game.Run(wingMan, 15, Keys.Up);
+            Assert.True(wingMan.Player.Position.Y < second);
+        }
+
+        [Fact]
+        public void ANewLifeIsTimedFromItsOwnStart()
+        {
+            Level level = game.Level(Flat);
+            game.Run(level, 10);
+            level.Player.OnKilled((Enemy)null);
+            level.Update(game.Frame(), new KeyboardState(), new GamePadState());
+
+            level.StartNewLife();
+            TimeSpan start = game.Now;
+            game.Run(level, 300, Keys.Right);
+            Assert.True(level.ReachedExit);
+            level.Update(game.Frame(), new KeyboardState(), new GamePadState());
+            Assert.Equal((game.Now - start).TotalMilliseconds, level.CompletionTime, 20.0);
         }
 
         [Fact]

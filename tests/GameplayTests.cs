@@ -79,8 +79,14 @@ namespace Hook.Tests
             Level level = LevelOf(gameplay);
             Assert.Equal(30, level.Score);
 
+            // Down held from before the death is no new press.
+            game.Hold(gameplay, 1, Keys.Down);
             level.Player.OnKilled((Enemy)null);
-            game.Hold(gameplay, 5);
+            game.Hold(gameplay, 5, Keys.Down);
+            Assert.Equal(9, gameplay.lives);
+            Assert.Same(level, LevelOf(gameplay));
+
+            game.Hold(gameplay, 1);
             game.Hold(gameplay, 3, Keys.Down);
 
             Assert.Equal(8, gameplay.lives);

@@ -97,16 +97,10 @@ namespace Hook
                 // does not change this update.
                 if (!ySame && !xSame)
                 {
-                    // The heading always turns by a fixed maxRotate (0.2 rad) per update, however
-                    // large the gap, which limits how sharply the missile can steer.
-                    if (isAbovePlayer && isLeftOfplayer)
-                        this.Rotation = this.Rotation + maxRotate;
-                    else if (isAbovePlayer && !isLeftOfplayer)
-                        this.Rotation = this.Rotation - maxRotate;
-                    else if (!isAbovePlayer && isLeftOfplayer)
-                        this.Rotation = this.Rotation - maxRotate;
-                    else if (!isAbovePlayer && !isLeftOfplayer)
-                        this.Rotation = this.Rotation + maxRotate;
+                    // The heading turns the short way toward the angle to the player, by at most
+                    // maxRotate (0.2 rad) per update, which limits how sharply the missile can steer.
+                    float gap = MathHelper.WrapAngle((float)Math.Atan2(playerPosition.Y - (Position.Y + Origin.Y), playerPosition.X - (Position.X + Origin.X)) - this.Rotation);
+                    this.Rotation = this.Rotation + MathHelper.Clamp(gap, -maxRotate, maxRotate);
                 }
             }
             // Cos/sin give a unit vector, so Movement always has length Speed (8), whatever the

@@ -14,7 +14,7 @@ namespace Hook
         int elapsedTime;
         int frameTime;
         int frameCount;
-        Color color;
+        public Color color;
         bool looping;
         int row;
         int column;

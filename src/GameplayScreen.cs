@@ -780,6 +780,7 @@ namespace Hook
                 gameOverSound.Play();
                 lives=TotalLives;
                 startingLevel=0;
+                levelsCompleted=0;
                 for(int i=0; i<medalsEarned.Length; i++)
                     medalsEarned[i]=0;
                 // Setting levelIndex to -1 makes LoadNextLevel increment it to level 0.

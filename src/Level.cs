@@ -645,7 +645,7 @@ namespace Hook
 
                 // And check, if the rocket is done exploding, delete it.
                 if (Rockets[i2].isEnded)
-                    Rockets.RemoveAt(i2);
+                    Rockets.RemoveAt(i2--);
             }
 
             UpdateRockets(gameTime);
@@ -938,7 +938,7 @@ namespace Hook
                         lastThereeIndex[IndexaddCount % 3] = (byte)Events[i].Index;
                         IndexaddCount++;
 
-                        Events.RemoveAt(i);
+                        Events.RemoveAt(i--);
                     }
                 }
                 NewEvent(gameTime);

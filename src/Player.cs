@@ -381,7 +381,7 @@ namespace Hook
 
             // Sets isAlive only; lives are not changed here.
             foreach (Rectangle bound in level.DeadlyBounds)
-                if (BoundingRectangle.Intersects(bound))
+                if (isAlive && BoundingRectangle.Intersects(bound))
                 {
                     isAlive = false;
                     killedSound.Play();
@@ -901,6 +901,7 @@ namespace Hook
 
 
             // Draw player
+            currentAnimation.color = color;
             currentAnimation.Draw(spriteBatch, gameTime);
 
             // Projectiles are drawn after the player, so they appear on top.

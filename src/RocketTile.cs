@@ -40,6 +40,7 @@ namespace Hook
             isActive = true;
             this.level = level;
             RocketBounds = GetBounds();
+            origin = new Vector2(RocketBounds.Center.X, RocketBounds.Center.Y);
 
             LoadContent(textureName);
 

@@ -43,8 +43,9 @@ namespace Hook
             BlockPosition = new Vector2(RotationPoint.X - Radius, RotationPoint.Y);
             Origin += BlockPosition;
             Bounds = new Rectangle((int)BlockPosition.X, (int)BlockPosition.Y, 64, 56);
-            angle = (float)Math.Atan2((RotationPoint.Y - (BlockPosition.Y + Origin.Y)), (RotationPoint.X - BlockPosition.X + Origin.X));
-            angle = angle * 180 / 3.14159265f;
+            // The start angle, in radians as Update and Draw use it, points from the pivot to the
+            // block's centre.
+            angle = (float)Math.Atan2(Origin.Y - RotationPoint.Y, Origin.X - RotationPoint.X);
 
             if (!isDeadly)
                 this.tex = level.Content.Load<Texture2D>("Tiles/cube_8");

@@ -28,7 +28,7 @@ namespace Hook
 
         private float waitTime;
 
-        #region fixit
+        #region Animation
         float scale = 1.0f;
         Texture2D SpriteSheet;
         Animation currentAni;

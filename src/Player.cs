@@ -17,7 +17,7 @@ namespace Hook
     /// </summary>
     class Player
     {
-        #region H7 Gameplay variables
+        #region Gameplay variables
 
         // Gameplay and performance tweaking
         //-------------
@@ -115,7 +115,7 @@ namespace Hook
 
         #endregion
 
-        #region H7 Collision to handel 
+        #region Collision to handle 
         // Physics state
         public Vector2 Position
         {
@@ -146,7 +146,7 @@ namespace Hook
         Vector2 velocity;
         #endregion
 
-        #region H7 player states 
+        #region player states 
         private float powerUpTime = 0.0f;
         public bool IsPoweredUp {  get { return powerUpTime > 0.0f; } }
         private readonly Color[] poweredUpColors =
@@ -196,7 +196,7 @@ namespace Hook
 
         #endregion
 
-        #region H7 Movements
+        #region Movements
 
         float movement;
         
@@ -214,7 +214,7 @@ namespace Hook
         Rectangle localBounds;
         #endregion
 
-        // H7 + H9 projectile
+        // projectile
         private List<Projectile> projectiles = new List<Projectile>();
 
         private TimeSpan LastProjectileFired = TimeSpan.FromSeconds(0);
@@ -237,7 +237,7 @@ namespace Hook
             Reset(position);
         }
 
-        #region H9 Load Content of player 
+        #region Load Content of player 
         public void LoadContent()
         {
             
@@ -308,9 +308,9 @@ namespace Hook
             powerUpTime = 0;
         }
 
-        #region H7 Update and draw
+        #region Update and draw
 
-        // H7 Update player logic and states
+        // Update player logic and states
         public void Update(GameTime gameTime, KeyboardState keyboardState, GamePadState gamePadState)
         {
             // Input comes first so physics sees this frame's movement and jump. The deadly check
@@ -325,13 +325,13 @@ namespace Hook
             if (IsPoweredUp)
                 powerUpTime = Math.Max(0.0f, powerUpTime - (float)gameTime.ElapsedGameTime.TotalSeconds);
 
-            #region H7 animations and state things
+            #region animations and state things
             // Landing refunds air jumps and replaces the jump animation set by DoJump with run or
             // idle.
             if (IsAlive && IsOnGround == true)
             {
                 numberOfJumps = 0;
-                // H7 set to idle or running
+                // set to idle or running
                 if (Math.Abs(Velocity.X) > 0.0f)
                 {
                     currentAnimation = RunAni;
@@ -371,7 +371,7 @@ namespace Hook
         #endregion
 
 
-        #region H7 death states 
+        #region death states 
         /// <summary>
         /// Checks if the player touches any of the level's deadly bounds
         /// </summary>
@@ -388,7 +388,7 @@ namespace Hook
                 }
         }
         #endregion
-        #region H7 speed movement 
+        #region speed movement 
 
         /// <summary>
         /// Gets player horizontal movement and jump commands from input.
@@ -489,7 +489,7 @@ namespace Hook
         }
         #endregion
 
-        #region H7 shoot projectiles 
+        #region shoot projectiles 
         /// <summary>
         /// The projectile takes the player's position and facing at spawn time.
         /// </summary>
@@ -505,7 +505,7 @@ namespace Hook
         }
         #endregion
         
-        #region H7 Update Projectiles
+        #region Update Projectiles
         private void UpdateProjectiles(GameTime gameTime)
         {
             for(int i = 0; i < projectiles.Count; i++)
@@ -519,7 +519,7 @@ namespace Hook
         #endregion
 
         /// <summary>
-        /// H7 Most controls 
+        /// Most controls 
         /// </summary>
         public void ApplyPhysics(GameTime gameTime)
         {
@@ -681,7 +681,7 @@ namespace Hook
             // Reset flag to search for ground collision.
             isOnGround = false;
 
-            #region H7 bounds
+            #region bounds
 
             // MovableTile Bound Checks
             foreach (MovableTile tile in level.movableTiles)
@@ -910,7 +910,7 @@ namespace Hook
         }
         #endregion
 
-        #region H8 Powerups
+        #region Powerups
         /// <summary>
         /// Called when the player has been powered up.
         /// </summary>

@@ -15,7 +15,7 @@ namespace Hook
         float breakingTime;
         public int x, y;
         public bool isBreaking = false;
-        public bool isVisable = true;
+        public bool isVisible = true;
 
         public BreakingTile(int index, int x, int y, Level level)
         {
@@ -30,17 +30,17 @@ namespace Hook
         /// </summary>
         public void checkBounds(Rectangle playerBounds)
         {
-            if (isVisable && playerBounds.Intersects(new Rectangle(x * Tile.Width, y * Tile.Height - 4, Tile.Width, 4)))
+            if (isVisible && playerBounds.Intersects(new Rectangle(x * Tile.Width, y * Tile.Height - 4, Tile.Width, 4)))
                 isBreaking = true;
         }
 
         public void Update(GameTime gameTime)
         {
-            if (isBreaking && isVisable)
+            if (isBreaking && isVisible)
             {
                 breakingTime += (float)gameTime.ElapsedGameTime.TotalSeconds;
                 if (breakingTime >= BreakTime)
-                    isVisable = false;
+                    isVisible = false;
             }
         }
 
@@ -49,7 +49,7 @@ namespace Hook
         /// </summary>
         public void Draw(SpriteBatch spriteBatch, GameTime gameTime)
         {
-            if (isVisable)
+            if (isVisible)
                 spriteBatch.Draw(texture, new Vector2(x, y) * Tile.Size, Color.White * (1 - breakingTime / BreakTime));
         }
     }

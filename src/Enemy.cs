@@ -34,7 +34,7 @@ namespace Hook
         Animation currentAni;
         Animation RunAni;
         Animation idleAni;
-        Animation deiAni;
+        Animation deadAni;
         #endregion
 
         public Level Level

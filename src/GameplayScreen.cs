@@ -115,7 +115,7 @@ namespace Hook
         private static readonly TimeSpan WarningTime = TimeSpan.FromSeconds(30);
 
         int difficulty = 1;
-        int difficulyChosen = 0;
+        int difficultyChosen = 0;
         int levelsCompleted = 0;
         string Dmode="";
         float mult = 0;
@@ -301,7 +301,7 @@ namespace Hook
             //0 is easy, 49 lives
             //1 is medium, 9 lives
             //2 is hard, 4 lives
-            difficulyChosen=p;
+            difficultyChosen=p;
             if(p==0)
                 TotalLives=49;
             else if(p==1)
@@ -718,7 +718,7 @@ namespace Hook
                     addingB++;
                 else if (addingMedalSc != medalScAD)
                     addingMedalSc += 10;
-                else if (addingLivesSc < (lives * 400*difficulyChosen))
+                else if (addingLivesSc < (lives * 400*difficultyChosen))
                     addingLivesSc += numberOfLevels;
                 else if (addingOther != (score - addingMedalSc))
                 {

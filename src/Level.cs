@@ -47,7 +47,7 @@ namespace Hook
         /// the slot to overwrite.
         /// </summary>
         byte IndexaddCount =0;
-        byte[] lastThereeIndex = new byte[3] {120,120,120};
+        byte[] lastThreeIndices = new byte[3] {120,120,120};
 
 
         /// <summary>
@@ -329,7 +329,7 @@ namespace Hook
 
                 case 'D':
                     // The tile starts Impassable. Update rewrites its collision every frame from
-                    // the breaking tile's isVisable.
+                    // the breaking tile's isVisible.
                     return LoadBreakingTile("cube_", TileCollision.Impassable, x, y, 1);
 
                 case 'B':
@@ -610,7 +610,7 @@ namespace Hook
 
                 UpdateMovableTiles(gameTime);
 
-                UpdateRoatingBlocks(gameTime);
+                UpdateRotatingBlocks(gameTime);
 
                 UpdateGems(gameTime);
                 for (int i = 0; i < layers.Count; i++)
@@ -658,7 +658,7 @@ namespace Hook
                 if (!i.isBreaking)
                     i.checkBounds(player.BoundingRectangle);
 
-                if (i.isVisable)
+                if (i.isVisible)
                     tiles[i.x, i.y].Collision = TileCollision.Impassable;
 
                 else
@@ -696,7 +696,7 @@ namespace Hook
             nuke.Update(gameTime);
             // Tile hits are tested only while the nuke falls.
             if (nuke.isOn && nuke.isFalling)
-                    NukeCollsion(gameTime);
+                    NukeCollision(gameTime);
             else if(nuke.isOver)
             {
                 for(int i =0; i< Events.Count; i++)
@@ -759,19 +759,19 @@ namespace Hook
             updateTimer(gameTime);
         }
 
-        private void UpdateRoatingBlocks(GameTime gameTime)
+        private void UpdateRotatingBlocks(GameTime gameTime)
         {
             foreach (RotatingBlock i in rotateTiles)
             {
                 i.Update(gameTime);
 
                 if (i.PlayerIsOn)
-                    player.Position = player.Position + i.playerVelcoity;
+                    player.Position = player.Position + i.playerVelocity;
 
             }
         }
 
-        private void NukeCollsion(GameTime gameTime)
+        private void NukeCollision(GameTime gameTime)
         {
             // The +1 makes the exclusive loop bound cover a partly overlapped last tile. With
             // 40-pixel tiles, Left 130 and Right 190 give columns 3 and 4. GetCollision treats
@@ -935,7 +935,7 @@ namespace Hook
                     {
                         // The index is recorded before RemoveAt, while Events[i] still refers to
                         // this event.
-                        lastThereeIndex[IndexaddCount % 3] = (byte)Events[i].Index;
+                        lastThreeIndices[IndexaddCount % 3] = (byte)Events[i].Index;
                         IndexaddCount++;
 
                         Events.RemoveAt(i--);

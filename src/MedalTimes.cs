@@ -40,7 +40,7 @@ namespace Hook
             Bronze = times[2];
         }
         // Used to calcualte player's socre based on Timing, Medal acheivement
-        public int getScoreforTime(float ToatalTime) // SecondSpentoTheLevel
+        public int getScoreforTime(float TotalTime) // SecondSpentoTheLevel
         {
             int score = 0;                          // Just to calcualte score using time that player spent
 
@@ -49,11 +49,11 @@ namespace Hook
 
 
             // Also sets prize and ScoreForMedal as a side effect.
-            score += medalScore(ToatalTime);
+            score += medalScore(TotalTime);
             
             // With Bronze 60 and 40000 ms, the bonus is (57 - 40) * 4 = 68. A bonus of zero or
             // below is dropped, and scoreForTime keeps its previous value.
-            bonus = ((Bronze - 3) - (int)(ToatalTime / 1000)) * 4;                             // subtracted 3 seconds from Bronze time, and added 4 points per seconds under that.
+            bonus = ((Bronze - 3) - (int)(TotalTime / 1000)) * 4;                             // subtracted 3 seconds from Bronze time, and added 4 points per seconds under that.
 
            
 

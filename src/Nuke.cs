@@ -19,7 +19,7 @@ namespace Hook
         private float rotation = 0f,scale = 2;
         public bool isFalling = true,isOn = false,isOver = false;
         private Animation ExplosionAni;
-        private bool isRadition= false,isReset = true,isEndingRad=false;
+        private bool isRadiation= false,isReset = true,isEndingRad=false;
         private SoundEffect fallingSound,ExplosionSound;
 
         public Rectangle Bounds;
@@ -99,10 +99,10 @@ namespace Hook
 
         public void Draw(SpriteBatch spritebatch,GameTime gameTime)
         {
-            if (isRadition)
+            if (isRadiation)
             {
                 if (isEndingRad)
-                    endRadition(spritebatch, gameTime);
+                    endRadiation(spritebatch, gameTime);
                 else
                 {
                     // Growth counts drawn frames. From 1, the scale passes 25 after about 61
@@ -127,20 +127,20 @@ namespace Hook
                 if (ExplosionAni.currentFrame == 3)
                 {
                     radScale = 1;
-                    isRadition = true;
+                    isRadiation = true;
                 }
                 ExplosionAni.Draw(spritebatch, gameTime);
 
             }
         }
 
-        private void endRadition(SpriteBatch spritebatch, GameTime gameTime)
+        private void endRadiation(SpriteBatch spritebatch, GameTime gameTime)
         {
             radScale -= 0.9f;
             if(radScale<0.2)
             {
                 isEndingRad = false;
-                isRadition = false;
+                isRadiation = false;
                 // Once the radiation has faded the bomb goes back to its start point of (500,
                 // 100).
                 Position = new Vector2(500, 100);

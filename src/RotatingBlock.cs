@@ -26,7 +26,7 @@ namespace Hook
         private Vector2 Velocity;
         private Vector2 prevPos;
 
-        public Vector2 playerVelcoity;
+        public Vector2 playerVelocity;
         public bool IsDeadly;
         private Texture2D Chain;
         private short Direction;
@@ -70,21 +70,21 @@ namespace Hook
 
             // This is the block's displacement for this update, for example (1.5, -2.9), and is
             // used to move the player with the block.
-            playerVelcoity = this.BlockPosition - prevPos;
+            playerVelocity = this.BlockPosition - prevPos;
         }
 
-        public void Draw(SpriteBatch spriteBactch, GameTime gameTime)
+        public void Draw(SpriteBatch spriteBatch, GameTime gameTime)
         {
             if (IsDeadly)
             {
                 // Only the deadly variant draws a chain, and the chain rotates with the orbit
                 // angle.
-                spriteBactch.Draw(Chain, RotationPoint - new Vector2(20, 20), null, Color.White, angle, new Vector2(10, 10), 1, SpriteEffects.None, 0);
+                spriteBatch.Draw(Chain, RotationPoint - new Vector2(20, 20), null, Color.White, angle, new Vector2(10, 10), 1, SpriteEffects.None, 0);
                 // The deadly block spins at half the orbit angle, in the opposite direction.
-                spriteBactch.Draw(tex, BlockPosition, null, Color.White, -angle/2, new Vector2(42, 42), 1, SpriteEffects.None, 0);
+                spriteBatch.Draw(tex, BlockPosition, null, Color.White, -angle/2, new Vector2(42, 42), 1, SpriteEffects.None, 0);
             }
             else
-                spriteBactch.Draw(tex, BlockPosition, null, Color.White, 0, new Vector2(32, 28), 1, SpriteEffects.None, 0);
+                spriteBatch.Draw(tex, BlockPosition, null, Color.White, 0, new Vector2(32, 28), 1, SpriteEffects.None, 0);
 
         }
     }

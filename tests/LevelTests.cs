@@ -225,7 +225,7 @@ namespace Hook.Tests
             level.Player.currentAnimation.Position = on;
             game.Run(level, 1);
             Assert.True(block.PlayerIsOn);
-            Assert.Equal(on.X + block.playerVelcoity.X, level.Player.Position.X, 2.0);
+            Assert.Equal(on.X + block.playerVelocity.X, level.Player.Position.X, 2.0);
 
             Level deadly = game.Level(
                 "...........\n" +

@@ -595,8 +595,8 @@ namespace Hook
             spriteBatch.DrawString(hudFont2, "Stage: " + (levelIndex / 5 + 1) + "  Level: " + ((levelIndex % 5) + 1), new Vector2(10.0f, 10), Color.Yellow);
 
             //Medal progress bars
-            bool doneDid=false;
-            for(int i=0;i<3 && !doneDid;i++)
+            bool barDrawn=false;
+            for(int i=0;i<3 && !barDrawn;i++)
             {
                 // Only the first medal tier still within reach gets a bar. While the level is
                 // running this is judged on elapsed seconds, and once CompletionTime is set it is
@@ -605,13 +605,13 @@ namespace Hook
                 {
                     spriteBatch.Draw(timeBar
                         ,new Rectangle(5,150+(i*50),140,50),Color.White);
-                    doneDid=true;
+                    barDrawn=true;
                 }
                 else if((level.CompletionTime/1000)<medalTimes[levelIndex][i]&& (level.CompletionTime)!=0)
                 {
                     spriteBatch.Draw(timeBar
                         ,new Rectangle(5,150+(i*50),140,50),Color.White);
-                    doneDid=true;
+                    barDrawn=true;
                 }
 
             }

@@ -133,7 +133,7 @@ namespace Hook
         /// <summary>
         /// Unseeded, unlike random, so the numbers it produces differ from run to run.
         /// </summary>
-        Random GenerateEvent = new Random();
+        Random eventRandom = new Random();
 
         // The camera.
         Camera2d camera = new Camera2d();
@@ -637,15 +637,13 @@ namespace Hook
             }
             // Everything from here on runs every frame, whether the player is alive, dead or at
             // the exit.
-            int i2;
-
-            for (i2 = 0; i2 < Rockets.Count; i2++)
+            for (int i = 0; i < Rockets.Count; i++)
             {
-                Rockets[i2].Update(gameTime, player.Position); // Update every rockets.
+                Rockets[i].Update(gameTime, player.Position); // Update every rockets.
 
                 // And check, if the rocket is done exploding, delete it.
-                if (Rockets[i2].isEnded)
-                    Rockets.RemoveAt(i2--);
+                if (Rockets[i].isEnded)
+                    Rockets.RemoveAt(i--);
             }
 
             UpdateRockets(gameTime);
@@ -802,30 +800,30 @@ namespace Hook
         /// <param name="gameTime"></param>
         private void NewEvent(GameTime gameTime)
         {
-            int num = 0;    // temporarily saving randomly generated number.
+            int index = 0;    // temporarily saving randomly generated number.
             bool repeat = true;
 
             // Following while loop  will repeat until it finds unique number.
 
             while (repeat)
             {
-                num = GenerateEvent.Next(9); // This will randomly generate a number, total num of events + 1, Available number 0 to 8.
+                index = eventRandom.Next(9); // This will randomly generate a number, total num of events + 1, Available number 0 to 8.
                 repeat = false;
 
 
                 foreach (Event i in Events)
                 {                                              // Check previosly generated,
                     for (byte j = 0; j < 3; j++)              // current number has to be different from the active events.
-                        if (i.Index == num)
+                        if (i.Index == index)
                             repeat = true;
                 }
 
                 
 
             }
-            int rocketDirection = GenerateEvent.Next(10) % 2 + 1;
+            int rocketDirection = eventRandom.Next(10) % 2 + 1;
             // Lasts two timer passes, so at most two events are active at once.
-            Events.Add(new Event(2, num));
+            Events.Add(new Event(2, index));
 
         }
 
@@ -1053,7 +1051,7 @@ namespace Hook
             spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, null, null, null,null, camera.get_transformation(spriteBatch.GraphicsDevice, spriteBatch.GraphicsDevice.Viewport));
 
             // Passed as false, so the time-slot test in DrawTiles never hides a tile.
-            bool isactivationclose = false;
+            bool isActivationClose = false;
 
             // Platforms marked AtFront are submitted before the tiles, and the rest after them.
             foreach (MovableTile i in movableTiles)
@@ -1063,7 +1061,7 @@ namespace Hook
                     i.Draw(gameTime, spriteBatch);
                 }
             }
-            DrawTiles(spriteBatch, gameTime, isactivationclose);
+            DrawTiles(spriteBatch, gameTime, isActivationClose);
 
             foreach (MovableTile i in movableTiles)
             {
@@ -1104,7 +1102,7 @@ namespace Hook
         /// <summary>
         /// Draws each tile in the level.
         /// </summary>
-        private void DrawTiles(SpriteBatch spriteBatch, GameTime gameTime,bool flag)
+        private void DrawTiles(SpriteBatch spriteBatch, GameTime gameTime,bool isActivationClose)
         {
             // For each tile position
             for (int y = Height - 1; y >= 0; --y)
@@ -1115,7 +1113,7 @@ namespace Hook
                         Texture2D texture = tiles[x, y].Texture;
 
                         // Events: Some Impassable tiles should not be drawn when They are needed to be traversable.
-                        if (texture != null && (!flag || Timer.Seconds % 3 == 0 || (flag && ((x + y) % 3 != 0 || tiles[x, y].Collision != TileCollision.Impassable)))) // if currently in time slot or part of that slot
+                        if (texture != null && (!isActivationClose || Timer.Seconds % 3 == 0 || (isActivationClose && ((x + y) % 3 != 0 || tiles[x, y].Collision != TileCollision.Impassable)))) // if currently in time slot or part of that slot
                             {
                                 // Draw it in screen space.
                                 Vector2 origin = new Vector2(x, y) * Tile.Size;

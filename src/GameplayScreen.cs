@@ -495,7 +495,7 @@ namespace Hook
 
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
             // Levels are drawn at a scale relative to a 1440-pixel-wide viewport.
-            ScreenScale=spriteBatch.GraphicsDevice.Viewport.Width/(float)1440;
+            ScreenScale=spriteBatch.GraphicsDevice.Viewport.Width/1440f;
 
             if (!inMenus)
             {
@@ -662,7 +662,7 @@ namespace Hook
                 }
                 spriteBatch.DrawString(hudFont2, "Coins:            +" + addingCoins, new Vector2(255, 70), Color.Cyan);
                 spriteBatch.DrawString(hudFont2, medals.prize+" Medal:   +" + medals.ScoreForMedal, new Vector2(245, 40), Color.Cyan);
-                int medalWon = (int)medals.medalScore((float)(gameTime.TotalGameTime.TotalMilliseconds - level.StartMillSecs));
+                int medalWon = medals.medalScore((float)(gameTime.TotalGameTime.TotalMilliseconds - level.StartMillSecs));
                 // A medal is recorded at most once per completed level. The number of levels
                 // played since startingLevel is compared with the total of medals stored so far,
                 // so repeated draws of the win screen do not count it again.

@@ -56,8 +56,7 @@ namespace Hook
         {
             // Levels 0-4 are white, 5-9 green, 10-14 brown and 15-19 red. Level 20 and above fall
             // to the default of white.
-            int x = levelIndex / 5 + 1;
-            switch (x)
+            switch (levelIndex / 5 + 1)
             {
                 case 1: stageColour = Color.White; break;
                 case 2: stageColour = Color.Green; break;

@@ -405,7 +405,7 @@ namespace Hook
         private Tile LoadRocketTile(string name, int x, int y)
         {
             // The rocket is placed at the top-left corner of its tile.
-            Rockets.Add(new RocketTile(new Vector2((float)GetBounds(x,y).Left,(float)GetBounds(x,y).Top), 10.0f, false, (float)Math.PI / 10f, this,name));
+            Rockets.Add(new RocketTile(new Vector2(GetBounds(x,y).Left,GetBounds(x,y).Top), 10.0f, false, MathHelper.Pi / 10f, this,name));
             return new Tile(null, TileCollision.Passable);
         }
         private Tile LoadDeadlyTile(string name, TileCollision collision,int x,int y,byte Index)
@@ -616,7 +616,7 @@ namespace Hook
                 for (int i = 0; i < layers.Count; i++)
                 {
                     for (int j = 0; j < layers[i].Count; j++)
-                        layers[i][j].Update(gameTime, (float)(player.Position.X - prevPlayerPos));
+                        layers[i][j].Update(gameTime, player.Position.X - prevPlayerPos);
                 }
 
 
@@ -895,7 +895,7 @@ namespace Hook
                     // Check if the rocket touches any impassable tiles, and make the rocket that touches the tile explode.
                     for (int j = (int)Rockets[i].origin.X / Tile.Width - 2; j < (int)Rockets[i].origin.X / Tile.Width + 4 && Rockets[i].isActive; j++)
                         for (int k = (int)Rockets[i].origin.Y / Tile.Height - 1; k < (int)Rockets[i].origin.Y / Tile.Height + 4 && Rockets[i].isActive; k++)
-                            if ((Rockets[i].RocketBounds.Intersects(new Rectangle((int)(j * Tile.Width), (int)(k * Tile.Height), Tile.Width + 20, Tile.Height))
+                            if ((Rockets[i].RocketBounds.Intersects(new Rectangle(j * Tile.Width, k * Tile.Height, Tile.Width + 20, Tile.Height))
                                 && GetCollision(j, k) == TileCollision.Impassable))
 
                             {

@@ -56,7 +56,7 @@ namespace Hook
             Position.X += projectileMoveSpeed;
             animation.Position = this.Position;
             
-            animation.Update(gameTime,(short) direction);
+            animation.Update(gameTime, direction);
             // The shot turns off once it is more than 500 pixels from its start in either
             // direction. At 20 per update that happens on update 26 (520 > 500).
             if (Position.X - StartPosition.X > 500|| Position.X - StartPosition.X <-500)

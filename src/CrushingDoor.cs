@@ -24,7 +24,7 @@ namespace Hook
         public CrushingDoor(Level level, int x, int y)
         {
             StartPosition = new Vector2(x, y) * Tile.Size;
-            Deadlybounds = new Rectangle((int)StartPosition.X, (int)StartPosition.Y, 64, 56);
+            Deadlybounds = new Rectangle((int)StartPosition.X, (int)StartPosition.Y, Tile.Width, Tile.Height);
             BallPosition = 0;
             chain = level.Content.Load<Texture2D>("chain");
             Door = level.Content.Load<Texture2D>("Tiles/deadlyrotate_1");
@@ -67,7 +67,7 @@ namespace Hook
                 BallPosition += 15f;
             }
             // The deadly area moves with the block and stays 64x56.
-            Deadlybounds = new Rectangle((int)StartPosition.X, (int)StartPosition.Y + (int)BallPosition, 64, 56);
+            Deadlybounds = new Rectangle((int)StartPosition.X, (int)StartPosition.Y + (int)BallPosition, Tile.Width, Tile.Height);
         }
       
         public void Draw(SpriteBatch spritebatch, GameTime gameTime)

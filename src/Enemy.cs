@@ -110,7 +110,7 @@ namespace Hook
             float x = Position.X + localBounds.Width / 2 * (int)direction;
             // With X 300 and (int)direction 1: x = 300 + 20 = 320 and tileX = floor(320 / 64) − 1
             // = 4, so column 5 is checked ahead.
-            int tileX = (int)Math.Floor(x / MoveSpeed) - (int)direction;
+            int tileX = (int)Math.Floor(x / Tile.Width) - (int)direction;
             // The wall is tested one row above this, the floor on this row.
             int tileY = (int)Math.Floor(Position.Y / Tile.Height);
 

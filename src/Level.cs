@@ -772,7 +772,7 @@ namespace Hook
         private void NukeCollision(GameTime gameTime)
         {
             // The +1 makes the exclusive loop bound cover a partly overlapped last tile. With
-            // 40-pixel tiles, Left 130 and Right 190 give columns 3 and 4. GetCollision treats
+            // 64-pixel tiles, Left 130 and Right 200 give columns 2 and 3. GetCollision treats
             // cells off the map as Passable, so the range may run past the edges.
             int leftTile = nuke.Bounds.Left / Tile.Width;
             int rightTile = nuke.Bounds.Right / Tile.Width + 1;

@@ -42,7 +42,7 @@ namespace Hook
             Origin = new Vector2(32, 28);
             BlockPosition = new Vector2(RotationPoint.X - Radius, RotationPoint.Y);
             Origin += BlockPosition;
-            Bounds = new Rectangle((int)BlockPosition.X, (int)BlockPosition.Y, 64, 56);
+            Bounds = new Rectangle((int)BlockPosition.X, (int)BlockPosition.Y, Tile.Width, Tile.Height);
             // The start angle, in radians as Update and Draw use it, points from the pivot to the
             // block's centre.
             angle = (float)Math.Atan2(Origin.Y - RotationPoint.Y, Origin.X - RotationPoint.X);

@@ -74,7 +74,7 @@ namespace Hook
         /// Used as the sprint multiplier: key movement becomes ±1.5 and the speed cap becomes 500 ×
         /// 1.5 = 750 px/s.
         /// </summary>
-        private const float AccelerometerScale = 1.5f;
+        private const float TurboScale = 1.5f;
         private const Buttons JumpButton = Buttons.A;
         //-------------
 
@@ -411,7 +411,7 @@ namespace Hook
             if (gamePadState.IsButtonDown(Buttons.RightTrigger) || keyboardState.IsKeyDown(Keys.LeftShift))
             {
                 isTurbo = true;
-                turbo = AccelerometerScale;
+                turbo = TurboScale;
                 // Start edge of a sprint.
                 if (!prevIsTurbo && isTurbo)
                     staminaStartTime = gameTime.TotalGameTime;

@@ -115,7 +115,7 @@ namespace Hook
 
         #endregion
 
-        #region Collision to handle 
+        #region Collision
         // Physics state
         public Vector2 Position
         {
